@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace VstoInstaller
+{
+    public partial class App : Application
+    {
+    }
+}
