@@ -77,6 +77,12 @@ namespace VstoInstaller.Resources {
             }
         }
         
+        public static string ErrorGenericIssuesTroubleshoot {
+            get {
+                return ResourceManager.GetString("ErrorGenericIssuesTroubleshoot", resourceCulture);
+            }
+        }
+        
         public static string ErrorTrayAppDownloadTitle {
             get {
                 return ResourceManager.GetString("ErrorTrayAppDownloadTitle", resourceCulture);
@@ -110,6 +116,66 @@ namespace VstoInstaller.Resources {
         public static string ErrorVSTODownloadTroubleshoot {
             get {
                 return ResourceManager.GetString("ErrorVSTODownloadTroubleshoot", resourceCulture);
+            }
+        }
+        
+        public static string ErrorVSTOInstallErrorError10x {
+            get {
+                return ResourceManager.GetString("ErrorVSTOInstallErrorError10x", resourceCulture);
+            }
+        }
+        
+        public static string ErrorVSTOInstallErrorError200 {
+            get {
+                return ResourceManager.GetString("ErrorVSTOInstallErrorError200", resourceCulture);
+            }
+        }
+        
+        public static string ErrorVSTOInstallErrorError201 {
+            get {
+                return ResourceManager.GetString("ErrorVSTOInstallErrorError201", resourceCulture);
+            }
+        }
+        
+        public static string ErrorVSTOInstallErrorError202 {
+            get {
+                return ResourceManager.GetString("ErrorVSTOInstallErrorError202", resourceCulture);
+            }
+        }
+        
+        public static string ErrorVSTOInstallErrorError203 {
+            get {
+                return ResourceManager.GetString("ErrorVSTOInstallErrorError203", resourceCulture);
+            }
+        }
+        
+        public static string ErrorVSTOInstallErrorError300 {
+            get {
+                return ResourceManager.GetString("ErrorVSTOInstallErrorError300", resourceCulture);
+            }
+        }
+        
+        public static string ErrorVSTOInstallErrorError400 {
+            get {
+                return ResourceManager.GetString("ErrorVSTOInstallErrorError400", resourceCulture);
+            }
+        }
+        
+        public static string ErrorVSTOInstallErrorError401 {
+            get {
+                return ResourceManager.GetString("ErrorVSTOInstallErrorError401", resourceCulture);
+            }
+        }
+        
+        public static string ErrorVSTOInstallErrorError500 {
+            get {
+                return ResourceManager.GetString("ErrorVSTOInstallErrorError500", resourceCulture);
+            }
+        }
+        
+        public static string ErrorVSTOInstallErrorGeneric {
+            get {
+                return ResourceManager.GetString("ErrorVSTOInstallErrorGeneric", resourceCulture);
             }
         }
         
