@@ -1,6 +1,9 @@
 using ADWindows = System.Windows;
+using System.Threading.Tasks;
+using VstoInstaller.Constants;
 using VstoInstaller.Installer.Components;
 using VstoInstaller.Models;
+using VstoInstaller.RepairUtils;
 
 namespace VstoInstaller.Installer
 {
@@ -23,7 +26,13 @@ namespace VstoInstaller.Installer
     public class MainWindowViewModel : BaseViewModel
     {
         private bool _showCompatibilityChecks;
+        private bool _showRepairInstall;
         private ActivityOptions _activityOption;
+
+        /// <summary>
+        /// Null until the install has ended, then whether it completed
+        /// </summary>
+        private bool? _installResult;
 
         public MainWindowViewModel()
         {
@@ -32,6 +41,21 @@ namespace VstoInstaller.Installer
             ShowCompatibilityChecks = CompatibilityChecksVM.HasCompatibilityIssues();
 
             PreInstallVM = new PreInstallViewModel() { ParentVM = this };
+            RepairInstallVM = new RepairInstallViewModel() { ParentVM = this };
+
+            StartInstallCommand = new RelayCommand(async param => await StartInstall());
+            ChromeExtensionCommand = new RelayCommand(param => SystemUtils.OpenWebpageInDefaultBrowser(KnowledgeBaseArticles.TORBEREL_CHROME_EXTENSION_INSTALL));
+            ShowLogCommand = new RelayCommand(param => SystemUtils.OpenWebpageInDefaultBrowser(RepairInstallViewModel.LogFile));
+            CloseCommand = new RelayCommand(param => ADWindows.Application.Current.Shutdown(ExitCode));
+        }
+
+        /// <summary>
+        /// Shows the install screen in place of the pre-install one and runs the install
+        /// </summary>
+        public async Task StartInstall()
+        {
+            ShowRepairInstall = true;
+            InstallResult = await RepairInstallVM.Run();
         }
 
         #region Properties
@@ -39,6 +63,16 @@ namespace VstoInstaller.Installer
         public CompatibilityChecksViewModel CompatibilityChecksVM { get; }
 
         public PreInstallViewModel PreInstallVM { get; }
+
+        public RepairInstallViewModel RepairInstallVM { get; }
+
+        public System.Windows.Input.ICommand StartInstallCommand { get; }
+
+        public System.Windows.Input.ICommand ChromeExtensionCommand { get; }
+
+        public System.Windows.Input.ICommand ShowLogCommand { get; }
+
+        public System.Windows.Input.ICommand CloseCommand { get; }
 
         /// <summary>
         /// The compatibility screen shows while an issue remains; the pre-install screen follows it.
@@ -61,7 +95,69 @@ namespace VstoInstaller.Installer
         {
             get
             {
-                return !ShowCompatibilityChecks;
+                return !ShowCompatibilityChecks && !ShowRepairInstall;
+            }
+        }
+
+        public bool ShowRepairInstall
+        {
+            get
+            {
+                return _showRepairInstall;
+            }
+            private set
+            {
+                _showRepairInstall = value;
+                OnPropertyChanged("ShowRepairInstall");
+                OnPropertyChanged("ShowPreInstall");
+            }
+        }
+
+        public bool? InstallResult
+        {
+            get
+            {
+                return _installResult;
+            }
+            private set
+            {
+                _installResult = value;
+                OnPropertyChanged("InstallResult");
+                OnPropertyChanged("InstallEnded");
+                OnPropertyChanged("ShowChromeExtensionInstall");
+            }
+        }
+
+        /// <summary>
+        /// Show log and Close appear once the install has ended
+        /// </summary>
+        public bool InstallEnded
+        {
+            get
+            {
+                return InstallResult.HasValue;
+            }
+        }
+
+        /// <summary>
+        /// After a completed install with Chrome chosen, the window links to the extension's store listing
+        /// </summary>
+        public bool ShowChromeExtensionInstall
+        {
+            get
+            {
+                return InstallResult == true && ActivityOption == ActivityOptions.Chrome;
+            }
+        }
+
+        /// <summary>
+        /// The program's exit code when the window is closed
+        /// </summary>
+        public int ExitCode
+        {
+            get
+            {
+                return InstallResult == true ? ProcessExitCodes.SUCCESS : ProcessExitCodes.VSTO_CANCEL;
             }
         }
 
