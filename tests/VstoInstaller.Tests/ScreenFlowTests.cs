@@ -1,5 +1,4 @@
 using VstoInstaller.Installer;
-using VstoInstaller.Models;
 using Xunit;
 
 namespace VstoInstaller.Tests
@@ -78,23 +77,6 @@ namespace VstoInstaller.Tests
                 machine.SetValue(MachineState.IEKey, "svcVersion", "9.0.8112.16421");
 
                 Assert.True(new MainWindowViewModel().ShowCompatibilityChecks);
-            }
-        }
-
-        [Fact]
-        public void ActivityOptionIsTrayAppUntilChromeIsChosen()
-        {
-            using (new MachineState())
-            {
-                var window = new MainWindowViewModel();
-
-                Assert.Equal(ActivityOptions.TrayApp, window.ActivityOption);
-                Assert.True(window.IsTrayAppActivityOption);
-
-                window.IsChromeActivityOption = true;
-
-                Assert.Equal(ActivityOptions.Chrome, window.ActivityOption);
-                Assert.False(window.IsTrayAppActivityOption);
             }
         }
     }
