@@ -133,6 +133,7 @@ namespace VstoInstaller.Installer.Components
         /// <returns>Returns TRUE if the install completed</returns>
         public override async Task<bool> Run()
         {
+            var installTrayApp = ParentVM.ActivityOption == ActivityOptions.TrayApp;
             try
             {
                 UpdateStatus(Strings.InstallationStepsPrerequisite);
@@ -143,13 +144,13 @@ namespace VstoInstaller.Installer.Components
 
                 await InstallAddIn();
 
-                if (ParentVM.ActivityOption == ActivityOptions.TrayApp)
+                if (installTrayApp)
                 {
                     await InstallTrayApp();
                 }
 
                 UpdateStatus(Strings.InstallationStepsComplete);
-                if (ParentVM.ActivityOption == ActivityOptions.TrayApp)
+                if (installTrayApp)
                 {
                     UpdateStatus(Strings.InstallationStepsTrayAppInstallInstructions);
                 }
