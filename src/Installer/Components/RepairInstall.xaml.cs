@@ -227,10 +227,17 @@ namespace VstoInstaller.Installer.Components
         private async Task<string> Download(string url, string fileName, string errorTitle, string errorTroubleshoot, string kbArticle)
         {
             var file = Path.Combine(Path.GetTempPath(), fileName);
+            var shownPercentage = -1;
             using (var client = new WebClient())
             {
+                // The event comes for every block read, many to a percent; each percent is shown and logged once
                 client.DownloadProgressChanged += (sender, e) =>
                 {
+                    if (e.ProgressPercentage == shownPercentage)
+                    {
+                        return;
+                    }
+                    shownPercentage = e.ProgressPercentage;
                     InstallProgress = e.ProgressPercentage;
                     UpdateStatus(Strings.InstallationStepsDownloadProgress.ToDownloadProgress(e.ProgressPercentage.ToString()));
                 };
