@@ -43,7 +43,7 @@ namespace VstoInstaller.Installer.Components
 
             // Both checks run once, at construction; later changes to the machine are not seen, so
             // the readonly flags only change meaning through the skip properties.
-            _needsIEUpdate = IEUtils.CheckIsIEVersionCompatible() ? false : true;
+            _needsIEUpdate = !IEUtils.CheckIsIEVersionCompatible();
             _needsOutlookVersionTroubleshoot = SystemUtils.CheckIsOutlookStoreVersion();
         }
 
