@@ -31,7 +31,7 @@ namespace VstoInstaller.Installer.Components
 
         private System.Windows.Input.ICommand _iEUpdateCommand;
         private System.Windows.Input.ICommand _skipIEUpdateCommand;
-        private System.Windows.Input.ICommand _outlookUpdateCommand;
+        private System.Windows.Input.ICommand _outlookVersionTroubleshootCommand;
         private System.Windows.Input.ICommand _skipOutlookVersionTroubleshootCommand;
 
         public CompatibilityChecksViewModel()
@@ -148,11 +148,11 @@ namespace VstoInstaller.Installer.Components
         {
             get
             {
-                return _outlookUpdateCommand;
+                return _outlookVersionTroubleshootCommand;
             }
             set
             {
-                _outlookUpdateCommand = value;
+                _outlookVersionTroubleshootCommand = value;
                 OnPropertyChanged("OutlookVersionTroubleshootCommand");
             }
         }
