@@ -1,4 +1,4 @@
-using ADWindows = System.Windows;
+using System.Windows;
 using System.Threading.Tasks;
 using VstoInstaller.Constants;
 using VstoInstaller.Installer.Components;
@@ -7,7 +7,7 @@ using VstoInstaller.RepairUtils;
 
 namespace VstoInstaller.Installer
 {
-    public partial class MainWindow : ADWindows.Window
+    public partial class MainWindow : Window
     {
         /// <summary>
         /// InitializeComponent must run before DataContext is set, so the named controls exist when
@@ -46,7 +46,7 @@ namespace VstoInstaller.Installer
             StartInstallCommand = new RelayCommand(async param => await StartInstall());
             ChromeExtensionCommand = new RelayCommand(param => SystemUtils.OpenWebpageInDefaultBrowser(KnowledgeBaseArticles.TORBEREL_CHROME_EXTENSION_INSTALL));
             ShowLogCommand = new RelayCommand(param => SystemUtils.OpenWebpageInDefaultBrowser(RepairInstallViewModel.LogFile));
-            CloseCommand = new RelayCommand(param => ADWindows.Application.Current.Shutdown(ExitCode));
+            CloseCommand = new RelayCommand(param => Application.Current.Shutdown(ExitCode));
         }
 
         /// <summary>
